@@ -1,0 +1,16 @@
+using FishNet;
+using FishNet.Managing;
+using FishNet.Object;
+using UnityEngine;
+
+public class ManagerSpawner : NetworkBehaviour
+{
+
+    public GameObject Datamanager;
+    public override void OnStartClient()
+    {
+        GameObject NewDatamamager = Instantiate(Datamanager);
+        InstanceFinder.ServerManager.Spawn(NewDatamamager);
+
+    }
+}
