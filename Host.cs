@@ -39,7 +39,7 @@ public class Host
         data.OnUserSkinUpdate = new UnityEvent<Skin>();
         data.OnUserBuySkinUpdate = new UnityEvent<BallUser>();
         data.OnUserDataUpdate = new UnityEvent<BallUser>();
-        Directory.CreateDirectory(Application.dataPath + "PlayersData/");
+        Directory.CreateDirectory(Path.Combine(Application.dataPath, "PlayersData"));
         ManagerSpawner spawner = new GameObject().AddComponent<ManagerSpawner>();
         spawner.Datamanager = prefab;
         spawner.OnStartClient();
@@ -48,6 +48,6 @@ public class Host
 
     public static string SavedJson()
     {
-        return File.ReadAllText(Application.dataPath + "PlayersData/" + DataManager.instance.UserUUID + ".json");
+        return File.ReadAllText(Path.Combine(Application.dataPath, "PlayersData", DataManager.instance.UserUUID + ".json"));
     }
 }

@@ -17,6 +17,7 @@ namespace FishNet.Managing
     public class ServerManager
     {
         public List<GameObject> Spawned = new List<GameObject>();
+        public bool Started = true;
 
         public void Spawn(GameObject networkObject)
         {

@@ -54,7 +54,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static string dataPath = AppContext.BaseDirectory;
+        public static string dataPath = AppContext.BaseDirectory.TrimEnd('/');
     }
 
     public static class PlayerPrefs

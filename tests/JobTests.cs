@@ -12,7 +12,7 @@ public class JobTests
 
     public JobTests()
     {
-        Application.dataPath = Directory.CreateTempSubdirectory().FullName + "/";
+        Application.dataPath = Directory.CreateTempSubdirectory().FullName;
         DataManager.instance = null;
         Host.Setup();
         data = DataManager.instance;

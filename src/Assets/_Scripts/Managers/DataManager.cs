@@ -81,7 +81,7 @@ public class DataManager : NetworkBehaviour
     [ServerRpc(RequireOwnership = false)]
     public void SetUserWinsToServer(string saveDataUUID, BallUser newData, NetworkConnection conn = null)
     {
-        string DataUUIDJsonName = Path.Combine(Application.dataPath + "PlayersData/", saveDataUUID + ".json");
+        string DataUUIDJsonName = Path.Combine(Application.dataPath, "PlayersData", Path.GetFileName(saveDataUUID) + ".json");
         BallUser oldData = JsonConvert.DeserializeObject<BallUser>(System.IO.File.ReadAllText(DataUUIDJsonName));
         oldData.wins++;
         ChangeLocalUserData(conn, oldData);
@@ -92,7 +92,7 @@ public class DataManager : NetworkBehaviour
     [ServerRpc(RequireOwnership = false)]
     public void SetUserSkinToServer(string saveDataUUID, BallUser newData, NetworkConnection conn = null)
     {
-        string DataUUIDJsonName = Path.Combine(Application.dataPath + "PlayersData/", saveDataUUID + ".json");
+        string DataUUIDJsonName = Path.Combine(Application.dataPath, "PlayersData", Path.GetFileName(saveDataUUID) + ".json");
         string jsonString = JsonConvert.SerializeObject(newData);
         File.WriteAllText(DataUUIDJsonName, jsonString);
     }
@@ -100,7 +100,7 @@ public class DataManager : NetworkBehaviour
     [ServerRpc(RequireOwnership = false)]
     public void SetUserToServerWithPurchase(string saveDataUUID, BallUser newData, int cost, int NewSkinID, NetworkConnection conn = null)
     {
-        string DataUUIDJsonName = Path.Combine(Application.dataPath + "PlayersData/", saveDataUUID + ".json");
+        string DataUUIDJsonName = Path.Combine(Application.dataPath, "PlayersData", Path.GetFileName(saveDataUUID) + ".json");
         BallUser oldData = JsonConvert.DeserializeObject<BallUser>(System.IO.File.ReadAllText(DataUUIDJsonName));
         oldData.coins -= cost;
         oldData.UnlockedSkins.Add(NewSkinID);
@@ -119,7 +119,7 @@ public class DataManager : NetworkBehaviour
     [ServerRpc(RequireOwnership = false)]
     public void SetUserToServerMatchWon(string saveDataUUID, BallUser newData, int WonConins, int WonCrowns, NetworkConnection conn = null)
     {
-        string DataUUIDJsonName = Path.Combine(Application.dataPath + "PlayersData/", saveDataUUID + ".json");
+        string DataUUIDJsonName = Path.Combine(Application.dataPath, "PlayersData", Path.GetFileName(saveDataUUID) + ".json");
         BallUser oldData = JsonConvert.DeserializeObject<BallUser>(System.IO.File.ReadAllText(DataUUIDJsonName));
         oldData.coins += WonConins;
         oldData.wins += WonCrowns;

@@ -9,6 +9,10 @@ public class ManagerSpawner : NetworkBehaviour
     public GameObject Datamanager;
     public override void OnStartClient()
     {
+        if (!InstanceFinder.ServerManager.Started)
+        {
+            return;
+        }
         GameObject NewDatamamager = Instantiate(Datamanager);
         InstanceFinder.ServerManager.Spawn(NewDatamamager);
 
