@@ -13,8 +13,8 @@ public class ManagerSpawner : NetworkBehaviour
         {
             return;
         }
-        GameObject NewDatamamager = Instantiate(Datamanager);
-        InstanceFinder.ServerManager.Spawn(NewDatamamager);
+        GameObject NewDataManager = Instantiate(Datamanager);
+        InstanceFinder.ServerManager.Spawn(NewDataManager);
 
     }
 }
