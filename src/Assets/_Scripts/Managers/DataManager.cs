@@ -117,11 +117,11 @@ public class DataManager : NetworkBehaviour
     }
 
     [ServerRpc(RequireOwnership = false)]
-    public void SetUserToServerMatchWon(string saveDataUUID, BallUser newData, int WonConins, int WonCrowns, NetworkConnection conn = null)
+    public void SetUserToServerMatchWon(string saveDataUUID, BallUser newData, int WonCoins, int WonCrowns, NetworkConnection conn = null)
     {
         string DataUUIDJsonName = Path.Combine(Application.dataPath, "PlayersData", Path.GetFileName(saveDataUUID) + ".json");
         BallUser oldData = JsonConvert.DeserializeObject<BallUser>(System.IO.File.ReadAllText(DataUUIDJsonName));
-        oldData.coins += WonConins;
+        oldData.coins += WonCoins;
         oldData.wins += WonCrowns;
         ChangeLocalUserData(conn, oldData);
         string jsonString = JsonConvert.SerializeObject(oldData);
