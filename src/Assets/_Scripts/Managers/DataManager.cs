@@ -82,7 +82,7 @@ public class DataManager : NetworkBehaviour
     public void SetUserWinsToServer(string saveDataUUID, BallUser newData, NetworkConnection conn = null)
     {
         string DataUUIDJsonName = Path.Combine(Application.dataPath, "PlayersData", Path.GetFileName(saveDataUUID) + ".json");
-        BallUser oldData = JsonConvert.DeserializeObject<BallUser>(System.IO.File.ReadAllText(DataUUIDJsonName));
+        BallUser oldData = JsonConvert.DeserializeObject<BallUser>(File.ReadAllText(DataUUIDJsonName));
         oldData.wins++;
         ChangeLocalUserData(conn, oldData);
         string jsonString = JsonConvert.SerializeObject(oldData);
@@ -101,7 +101,7 @@ public class DataManager : NetworkBehaviour
     public void SetUserToServerWithPurchase(string saveDataUUID, BallUser newData, int cost, int NewSkinID, NetworkConnection conn = null)
     {
         string DataUUIDJsonName = Path.Combine(Application.dataPath, "PlayersData", Path.GetFileName(saveDataUUID) + ".json");
-        BallUser oldData = JsonConvert.DeserializeObject<BallUser>(System.IO.File.ReadAllText(DataUUIDJsonName));
+        BallUser oldData = JsonConvert.DeserializeObject<BallUser>(File.ReadAllText(DataUUIDJsonName));
         oldData.coins -= cost;
         oldData.UnlockedSkins.Add(NewSkinID);
         ChangeLocalUserData(conn, oldData);
@@ -120,7 +120,7 @@ public class DataManager : NetworkBehaviour
     public void SetUserToServerMatchWon(string saveDataUUID, BallUser newData, int WonCoins, int WonCrowns, NetworkConnection conn = null)
     {
         string DataUUIDJsonName = Path.Combine(Application.dataPath, "PlayersData", Path.GetFileName(saveDataUUID) + ".json");
-        BallUser oldData = JsonConvert.DeserializeObject<BallUser>(System.IO.File.ReadAllText(DataUUIDJsonName));
+        BallUser oldData = JsonConvert.DeserializeObject<BallUser>(File.ReadAllText(DataUUIDJsonName));
         oldData.coins += WonCoins;
         oldData.wins += WonCrowns;
         ChangeLocalUserData(conn, oldData);
